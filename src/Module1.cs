@@ -1,39 +1,56 @@
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Security;
 using XPEManaged;
 
 internal partial class Module1
 {
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	internal unsafe static FMXPEEntityResolverC* zm;
+
+	internal unsafe static FMXPEEntityResolverC* auo(FMXPEEntityResolverC* resolver)
+	{
+		*resolver = default;
+		return resolver;
+	}
+
+	[MethodImpl(MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("XPE")]
 	internal unsafe static extern void delete(void* ptr, ulong size);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[MethodImpl(MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("XPE")]
 	internal unsafe static extern void* @new(ulong size);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[MethodImpl(MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("XPE")]
 	internal unsafe static extern int F_Free(void* ptr);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[MethodImpl(MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("XPE")]
 	internal unsafe static extern byte* ResolveEntity(FMXPEEntityResolverC* resolver, byte* publicId, byte* systemId, byte* baseUri);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[MethodImpl(MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("XPE")]
 	internal unsafe static extern byte* ResolveUri(FMXPEEntityResolverC* resolver, byte* uri);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[MethodImpl(MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("XPE")]
 	internal unsafe static extern char* UTF8ToUTF16(byte* utf8String);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[MethodImpl(MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("XPE")]
 	internal unsafe static extern byte* UTF16toUTF8(char* utf16String);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[MethodImpl(MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
+	[DllImport("XPE")]
 	internal unsafe static extern void ReleaseEntityResolver(FMXPEEntityResolverC* resolver);
 
 	internal unsafe static string Utf8ToString(byte* utf8String)
@@ -88,4 +105,9 @@ internal partial class Module1
 	{
 		return XPEManagedLayer.GetInstance();
 	}
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 32)]
+internal struct FMXPEEntityResolverC
+{
 }
